@@ -275,7 +275,7 @@ namespace Artech.TemplateEngine
 			// Only this template name is recognized; any other name returns null.
 			if (templateName=="DefinitionReturnIdCollectionProcedureVariables")
 			{
-				return (Template) new DefinitionReturnIdCollectionProcedureVariables();
+				return new DefinitionReturnIdCollectionProcedureVariables();
 			}
  			return null;
 		}
