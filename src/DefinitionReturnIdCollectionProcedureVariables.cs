@@ -135,7 +135,7 @@ namespace Artech.TemplateEngine
             // parameters are read from the node of this element only; if the path matches nothing,
             // node is null.
             XmlNode node = doc.SelectSingleNode(Element.InternalPath);
-            PuntoExe.Patterns.PXOAV.Helpers.DktOAVParameters instance = new PuntoExe.Patterns.PXOAV.Helpers.DktOAVParameters(oav, node);
+            PuntoExe.Patterns.PXOAV.Helpers.DktOAVParameters parameters = new PuntoExe.Patterns.PXOAV.Helpers.DktOAVParameters(oav, node);
             PuntoExe.Patterns.PXTools.Helper.ObjectVariables variables = PuntoExe.Patterns.PXTools.Helper.Variables.StandardVariables();
             Transaction trn = oav.Definition.ParentTransaction;
             bool hasClasses = PuntoExe.Patterns.PXOAV.Helpers.InstanceHelper.HasClasses(oav.Classes);
@@ -155,7 +155,7 @@ namespace Artech.TemplateEngine
             string definitionAttributeTypeName = PuntoExe.Patterns.PXOAV.Helpers.GlobalOAVConfig.Config.SystemAttribute("OAVAttributeId");
             PuntoExe.Patterns.PXTools.Helper.VariableDefinition variable;
 
-            bool hasDefinitionId = instance.HasDefinitionId;
+            bool hasDefinitionId = parameters.HasDefinitionId;
             
 
             //variables needed to recurse
@@ -177,7 +177,7 @@ namespace Artech.TemplateEngine
             // With dependencies, the result is built from parallel collections of parent id,
             // definition id and order; without them, a single collection of attribute-type ids
             // suffices. Exactly one of these two sets is ever declared.
-            if (instance.AllowDependencies)
+            if (parameters.AllowDependencies)
             {
                 // Collection names are the base name plus "Collection" while the base type stays
                 // the scalar attribute, e.g. a parent id named "XParentId" yields
@@ -202,7 +202,7 @@ namespace Artech.TemplateEngine
 
             // Declared separately from the collections above but under the same condition, so the
             // scalar parent id exists only together with the parent id collection.
-            if (instance.AllowDependencies)
+            if (parameters.AllowDependencies)
                 variables.AddBasedOnAttribute(parentIdSuffix, "", parentIdSuffix);
 
             // Adding variables for keys of the transaction.
